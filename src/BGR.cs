@@ -5,10 +5,10 @@ using UnityEngine;
 /// </summary>
 public class BGR : MonoBehaviour
 {
-    private MeshRenderer mes;
+    private MeshRenderer meshRenderer;
     void Start()
     {
-        mes = GetComponent<MeshRenderer>();
+        meshRenderer = GetComponent<MeshRenderer>();
     }
 
     void Update()
@@ -16,6 +16,6 @@ public class BGR : MonoBehaviour
         // The offset grows without bound at 0.1 units per second; wrapping comes from the
         // texture's repeat mode.
         float offSet = Time.time * 0.1f;
-        mes.material.SetTextureOffset("_MainTex", new Vector2(offSet, 0));
+        meshRenderer.material.SetTextureOffset("_MainTex", new Vector2(offSet, 0));
     }
 }

@@ -37,9 +37,9 @@ public class BirdControl : MonoBehaviour
         // Near the bottom edge an extra jump is allowed, at most once every 0.2 seconds.
         if(transform.position.y<-1.65f && timeCheckDown < 0)
         {
-            float ff = Random.RandomRange(120, 150);
+            float force = Random.RandomRange(120, 150);
             Rig .velocity = new Vector2(0, 0);
-            Rig.AddForce(Vector3.up * ff);
+            Rig.AddForce(Vector3.up * force);
             timeCheckDown = 0.2f;
         }
     }
@@ -79,11 +79,11 @@ public class BirdControl : MonoBehaviour
     void AddForce()
     {
         // The impulse is only applied below y 0.85, which keeps birds from flying off the top.
-        int RandomDone = Random.RandomRange(180, 220);
+        int force = Random.RandomRange(180, 220);
         if(transform.position.y < 0.85f)
         {
             Rig.velocity = new Vector2(0, 0);
-            Rig.AddForce(Vector3.up* RandomDone);
+            Rig.AddForce(Vector3.up* force);
         }
         // Each call schedules the next one, so flapping continues as long as the object stays
         // enabled.

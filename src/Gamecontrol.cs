@@ -190,18 +190,18 @@ public class Gamecontrol : MonoBehaviour,IPointerDownHandler
     void CheckHighScore()
     {
         // A missing key reads as 0, so on first play any positive score is a record.
-        int hight = PlayerPrefs.GetInt(KeySave.HighScore);
+        int highScore = PlayerPrefs.GetInt(KeySave.HighScore);
         Kill = PlayerPrefs.GetInt(KeySave.numKill, 0);
         // Only a strictly higher score replaces the record, so a tie does not.
-        if (Score > hight)
+        if (Score > highScore)
         {
-            hight = Score;
+            highScore = Score;
             PlayerPrefs.SetInt(KeySave.HighScore, Score);
             PlayerPrefs.Save();
             record.SetActive(true);
             AndroidUnity.Instance.ShowAd();
         }
-        txtHighScore.text = "最佳:" + hight.ToString();
+        txtHighScore.text = "最佳:" + highScore.ToString();
         txtKill.text = "消灭:" + Kill.ToString();
     }
 

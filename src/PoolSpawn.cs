@@ -25,7 +25,7 @@ public class MPool
     /// </summary>
     public GameObject Spawn()
     {
-        GameObject result = getActiveGameObject();
+        GameObject result = getInactiveGameObject();
         if (result != null)
         {
             result.SetActive(true);
@@ -38,7 +38,7 @@ public class MPool
             return result;
         }
     }
-    public GameObject getActiveGameObject()
+    public GameObject getInactiveGameObject()
     {
         foreach (GameObject item in gameObjects)
         {
