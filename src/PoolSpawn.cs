@@ -118,8 +118,7 @@ public static class PoolSpawnExtension
 {
     public static void DeSpawn(this MonoBehaviour component, PoolType type)
     {
-        GameObject g = component.gameObject;
-        PoolSpawn.Instance.DeSpawn(type, g);
+        PoolSpawn.Instance.DeSpawn(type, component.gameObject);
     }
     public static void Spawn(this MonoBehaviour component, PoolType type, Vector3 startpos)
     {
