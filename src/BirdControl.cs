@@ -38,7 +38,7 @@ public class BirdControl : MonoBehaviour
         if(transform.position.y<-1.65f && timeCheckDown < 0)
         {
             float force = Random.RandomRange(120, 150);
-            Rig .velocity = new Vector2(0, 0);
+            Rig.velocity = Vector2.zero;
             Rig.AddForce(Vector3.up * force);
             timeCheckDown = 0.2f;
         }
@@ -50,7 +50,7 @@ public class BirdControl : MonoBehaviour
     /// </summary>
     private Vector3 LimitRotate(float _vel)
     {
-        Vector3 rot = new Vector3(0, 0, 0);
+        Vector3 rot = Vector3.zero;
         rot.z = _vel * 20;
         if (rot.z >45)
         {
@@ -82,7 +82,7 @@ public class BirdControl : MonoBehaviour
         int force = Random.RandomRange(180, 220);
         if(transform.position.y < 0.85f)
         {
-            Rig.velocity = new Vector2(0, 0);
+            Rig.velocity = Vector2.zero;
             Rig.AddForce(Vector3.up* force);
         }
         // Each call schedules the next one, so flapping continues as long as the object stays

@@ -70,7 +70,7 @@ public class PoolSpawn : MonoBehaviour
         // Spawned objects are parented here, so Spawn cannot be called before Start.
         parent = Instantiate(new GameObject());
         parent.name = "ParentPool";
-        parent.transform.position = new Vector3(0, 0, 0);
+        parent.transform.position = Vector3.zero;
     }
     public GameObject Spawn(PoolType type)
     {

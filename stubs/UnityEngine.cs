@@ -350,6 +350,8 @@ namespace UnityEngine
         public float x;
         public float y;
 
+        public static readonly Vector2 zero = new Vector2(0, 0);
+
         public Vector2(float x, float y)
         {
             this.x = x;
@@ -510,7 +512,7 @@ namespace UnityEngine
 
         public Vector2 GetTextureOffset(string name)
         {
-            return offsets.TryGetValue(name, out Vector2 value) ? value : new Vector2(0, 0);
+            return offsets.TryGetValue(name, out Vector2 value) ? value : Vector2.zero;
         }
     }
 

@@ -201,7 +201,7 @@ public class JobTests
     {
         BirdControl bird = PoolSpawn.Instance.Spawn(PoolType.Bird).GetComponent<BirdControl>();
         bird.transform.position = new Vector3(0, 2);
-        bird.Rig.velocity = new Vector2(0, 0);
+        bird.Rig.velocity = Vector2.zero;
         PoolSpawn.Instance.DeSpawn(PoolType.Bird, bird.gameObject);
         PoolSpawn.Instance.Spawn(PoolType.Bird);
         Assert.Equal(0, bird.Rig.velocity.y);
